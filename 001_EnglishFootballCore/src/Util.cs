@@ -1,4 +1,5 @@
 using EnglishFootball.Core.Model;
+using EnglishFootball.Core.Model.Enumerators;
 using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;

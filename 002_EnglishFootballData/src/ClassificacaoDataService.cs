@@ -63,9 +63,9 @@ namespace EnglishFootball.Data
 				// The random Guid query string makes every URL unique, so no HTTP cache returns an
 				// older copy.
 				if(campeonato.Equals("primeiraDivisao"))
-					classificacao = await client.GetStringAsync(new Uri("https://storage-account.example/json/premierleague/classificacao.json?id=" + Guid.NewGuid())); 
+					classificacao = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/classificacao.json?id=" + Guid.NewGuid())); 
 				else
-					classificacao = await client.GetStringAsync(new Uri("https://storage-account.example/json/championship/classificacao.json?id=" + Guid.NewGuid()));
+					classificacao = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/classificacao.json?id=" + Guid.NewGuid()));
 				
                 return classificacao;
             }

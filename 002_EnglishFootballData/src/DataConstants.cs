@@ -1,11 +1,11 @@
 namespace EnglishFootball.Data
 {
     /// <summary>
-    /// Base address of the storage account; the services below repeat it literally instead of using
-    /// this constant.
+    /// Base address of the storage account; every service builds its addresses from it, so setting
+    /// it points the app at another storage server.
     /// </summary>
     public class DataConstants
     {
-        public const string StorageBaseUrl = "https://storage-account.example";
+        public static string StorageBaseUrl = "https://storage-account.example";
     }
 }

@@ -54,9 +54,9 @@ namespace EnglishFootball.Data
 				var client = new HttpClient();
                 string artilharia;
 	            if(campeonato.Equals("primeiraDivisao"))
-	            	artilharia = await client.GetStringAsync(new Uri("https://storage-account.example/json/premierleague/artilheiros.json?id=" + Guid.NewGuid()));
+	            	artilharia = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/artilheiros.json?id=" + Guid.NewGuid()));
 	            else
-					artilharia = await client.GetStringAsync(new Uri("https://storage-account.example/json/championship/artilheiros.json?id=" + Guid.NewGuid()));
+					artilharia = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/artilheiros.json?id=" + Guid.NewGuid()));
 				
 				return artilharia;
 			}
@@ -98,7 +98,7 @@ namespace EnglishFootball.Data
 			try
 			{
 				var client = new HttpClient();
-				return await client.GetStringAsync(new Uri("https://storage-account.example/json/elenco/" + nomeTime + ".json?id=" + Guid.NewGuid()));
+				return await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/elenco/" + nomeTime + ".json?id=" + Guid.NewGuid()));
 			}
 			catch (Exception)
 	         {

@@ -21,9 +21,9 @@ namespace EnglishFootball.Data
                 HttpResponseMessage response;
                 // Any league other than "primeiraDivisao" reads from the championship folder.
                 if(campeonato.Equals("primeiraDivisao"))
-                    response = await client.GetAsync(new Uri("https://storage-account.example/json/premierleague/jogos/" + filename + ".json?id=" + Guid.NewGuid()));
+                    response = await client.GetAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/jogos/" + filename + ".json?id=" + Guid.NewGuid()));
                 else
-                    response = await client.GetAsync(new Uri("https://storage-account.example/json/championship/jogos/" + filename + ".json?id=" + Guid.NewGuid()));
+                    response = await client.GetAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/jogos/" + filename + ".json?id=" + Guid.NewGuid()));
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -49,9 +49,9 @@ namespace EnglishFootball.Data
                 var client = new HttpClient();
                 HttpResponseMessage response;
 				if(campeonato.Equals("primeiraDivisao"))
-                    response = await client.GetAsync(new Uri("https://storage-account.example/json/premierleague/escalacao/" + filename + ".json?id=" + Guid.NewGuid()));
+                    response = await client.GetAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/escalacao/" + filename + ".json?id=" + Guid.NewGuid()));
 				else
-					response = await client.GetAsync(new Uri("https://storage-account.example/json/championship/escalacao/" + filename + ".json?id=" + Guid.NewGuid()));
+					response = await client.GetAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/escalacao/" + filename + ".json?id=" + Guid.NewGuid()));
 
                 if (response.IsSuccessStatusCode)
                 {

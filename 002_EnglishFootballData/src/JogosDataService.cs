@@ -24,9 +24,9 @@ namespace EnglishFootball.Data
 				string config;
 				
 				if(campeonato.Equals("primeiraDivisao"))
-					config = await client.GetStringAsync(new Uri("https://storage-account.example/json/premierleague/_config.json?id=" + Guid.NewGuid()));
+					config = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/_config.json?id=" + Guid.NewGuid()));
 				else
-					config = await client.GetStringAsync(new Uri("https://storage-account.example/json/championship/_config.json?id=" + Guid.NewGuid()));
+					config = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/_config.json?id=" + Guid.NewGuid()));
 				
 				return config;
 			}
@@ -113,9 +113,9 @@ namespace EnglishFootball.Data
                 string jogos;
                 
 				if(campeonato.Equals("primeiraDivisao"))
-					jogos = await client.GetStringAsync(new Uri("https://storage-account.example/json/premierleague/rodada_" + rodada + ".json?id=" + Guid.NewGuid())); 
+					jogos = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/rodada_" + rodada + ".json?id=" + Guid.NewGuid())); 
 				else
-					jogos = await client.GetStringAsync(new Uri("https://storage-account.example/json/championship/rodada_" + rodada + ".json?id=" + Guid.NewGuid()));
+					jogos = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/rodada_" + rodada + ".json?id=" + Guid.NewGuid()));
 				
                 return jogos;
             }
@@ -166,9 +166,9 @@ namespace EnglishFootball.Data
 				string rodadasProximas;
 				
 				if(campeonato.Equals("primeiraDivisao"))
-					rodadasProximas = await client.GetStringAsync(new Uri("https://storage-account.example/json/premierleague/rodadasProximas.json?id=" + Guid.NewGuid())); 
+					rodadasProximas = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/rodadasProximas.json?id=" + Guid.NewGuid())); 
 				else
-					rodadasProximas = await client.GetStringAsync(new Uri("https://storage-account.example/json/championship/rodadasProximas.json?id=" + Guid.NewGuid()));
+					rodadasProximas = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/rodadasProximas.json?id=" + Guid.NewGuid()));
 				
 				return rodadasProximas;
 			}
@@ -219,9 +219,9 @@ namespace EnglishFootball.Data
 				string rodadasAnteriores;
 				
 				if(campeonato.Equals("primeiraDivisao"))
-					rodadasAnteriores = await client.GetStringAsync(new Uri("https://storage-account.example/json/premierleague/rodadasAnteriores.json?id=" + Guid.NewGuid())); 
+					rodadasAnteriores = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/rodadasAnteriores.json?id=" + Guid.NewGuid())); 
 				else
-					rodadasAnteriores = await client.GetStringAsync(new Uri("https://storage-account.example/json/championship/rodadasAnteriores.json?id=" + Guid.NewGuid()));
+					rodadasAnteriores = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/rodadasAnteriores.json?id=" + Guid.NewGuid()));
 				
 				return rodadasAnteriores;
 			}

@@ -52,9 +52,9 @@ namespace EnglishFootball.Data
 				string noticias;
 				
 				if(campeonato.Equals("primeiraDivisao"))
-	        		noticias = await client.GetStringAsync(new Uri("https://storage-account.example/json/premierleague/noticias.json?id=" + Guid.NewGuid()));
+	        		noticias = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/noticias.json?id=" + Guid.NewGuid()));
 	        	else
-					noticias = await client.GetStringAsync(new Uri("https://storage-account.example/json/championship/noticias.json?id=" + Guid.NewGuid()));
+					noticias = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/noticias.json?id=" + Guid.NewGuid()));
 	        	
 				return noticias;
 	        }

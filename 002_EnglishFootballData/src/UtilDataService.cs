@@ -22,9 +22,9 @@ namespace EnglishFootball.Data
 				string mensagensAlertas;
 				
 				if(campeonato.Equals("primeiraDivisao"))
-					mensagensAlertas = await client.GetStringAsync(new Uri("https://storage-account.example/json/premierleague/_mensagensAlertas.json?id=" + Guid.NewGuid()));
+					mensagensAlertas = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/premierleague/_mensagensAlertas.json?id=" + Guid.NewGuid()));
 				else
-					mensagensAlertas = await client.GetStringAsync(new Uri("https://storage-account.example/json/championship/_mensagensAlertas.json?id=" + Guid.NewGuid()));
+					mensagensAlertas = await client.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/championship/_mensagensAlertas.json?id=" + Guid.NewGuid()));
 				
 				return mensagensAlertas;
 			}

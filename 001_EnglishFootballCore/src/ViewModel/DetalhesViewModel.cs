@@ -127,6 +127,8 @@ namespace EnglishFootball.Core.ViewModel
                         arrayClassificacao = (JArray)responseClassificacao["time"];
                         // Fresh data is stamped with the device's current time.
                         Atualizacao = DateTime.Now;
+
+                        CarregaDetalhes(arrayClassificacao, Atualizacao, nomeTime);
                     }
                 }
 

@@ -1,7 +1,6 @@
 using EnglishFootball.Core.Model;
 using EnglishFootball.Data;
 using MvvmCross;
-using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,7 +1,6 @@
 using EnglishFootball.Core.Model;
 using EnglishFootball.Core.Model.Enumerators;
 using EnglishFootball.Data;
-using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -11,10 +10,8 @@ using System.ComponentModel;
 using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
-using MvvmCross.Commands;
 using MvvmCross;
 using MvvmCross.Plugin.Color;
-using EnglishFootball.Core.Services;
 using System.Collections.ObjectModel;
 
 namespace EnglishFootball.Core.ViewModel
