@@ -30,7 +30,7 @@ namespace EnglishFootball.Droid
 			// No token yet means nothing to register; a later refresh calls back here.
 			if (!string.IsNullOrEmpty(refreshedToken))
 			{
-				hub = new NotificationHub("YOUR_NOTIFICATION_HUB_NAME", "Endpoint=sb://YOUR_NAMESPACE.servicebus.windows.net/;SharedAccessKeyName=DefaultListenSharedAccessSignature;SharedAccessKey=YOUR_SHARED_ACCESS_KEY", context);
+				hub = new NotificationHub(Core.MyConstants.NotificationHubName, Core.MyConstants.ListenConnectionString, context);
 				UnRegister(refreshedToken);
             }
 		}

@@ -4,7 +4,6 @@ using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
-using Android.Util;
 using AndroidX.Core.App;
 using EnglishFootball.Core.Model;
 using EnglishFootball.Core.ViewModel;

@@ -9,16 +9,10 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using Android.OS;
-using static Android.Views.Animations.Animation;
-using Android.Views.Animations;
 using Android.Views;
-using Android.Gms.Common;
 using Android.Graphics;
 using AndroidBitmap = Android.Graphics.Bitmap;
-using Android.Nfc;
 using Android.Net;
-using Android.Database;
-using Android.Provider;
 using Android.Content;
 
 namespace EnglishFootball.Droid

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.Gms.Ads;
-using Android.Gms.Extensions;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
@@ -249,7 +248,7 @@ namespace EnglishFootball.Droid.Views
             {
                 if (!comprouApp)
                 {
-                    string id = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
+                    string id = Core.MyConstants.idBannerInterstitial;
                     FinalAd = AdWrapper.ConstructFullPageAdd(this, id);
                     adlistener listener = new adlistener();
                     // The load handler is empty, so a loaded ad waits for OnDestroy.

@@ -7,9 +7,7 @@ using MvvmCross.Droid.Support.V7.AppCompat;
 using EnglishFootball.Core;
 using EnglishFootball.Core.ViewModel;
 using Android.Widget;
-using Xamarin.Android.Net;
 using Android.Views;
-using FFImageLoading.Views;
 using Android.Gms.Ads;
 using System.Collections.Generic;
 using AndroidX.ViewPager.Widget;
@@ -211,7 +209,7 @@ namespace EnglishFootball.Droid.Views
             {
                 if (!comprouApp)
                 {
-                    var adUnitId = "ca-app-pub-0000000000000000/0000000000";
+                    var adUnitId = MyConstants.idBannerInterstitial;
 
                     FinalAd = AdWrapper.ConstructFullPageAdd(this, adUnitId);
                     var listener = new adlistener();

@@ -12,7 +12,6 @@ using EnglishFootball.Core;
 using Android.Widget;
 using Android.Graphics;
 using AndroidX.SwipeRefreshLayout.Widget;
-using Xamarin.Android.Net;
 
 namespace EnglishFootball.Droid.Views.Fragments
 {

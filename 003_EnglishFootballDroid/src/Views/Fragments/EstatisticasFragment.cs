@@ -14,7 +14,6 @@ using EnglishFootball.Core.ViewModel;
 using Android.Widget;
 using Android.Graphics;
 using AndroidX.SwipeRefreshLayout.Widget;
-using Xamarin.Android.Net;
 
 namespace EnglishFootball.Droid.Views.Fragments
 {
@@ -50,6 +49,9 @@ namespace EnglishFootball.Droid.Views.Fragments
         {
             try
             {
+                var listView = view.FindViewById<MvxListView>(Resource.Id.list);
+                listView.Adapter = new CustomAdapter(Activity, (IMvxAndroidBindingContext)BindingContext);
+
                 swipeRefresh = view.FindViewById<SwipeRefreshLayout>(Resource.Id.swipeRefresh);
                 if (swipeRefresh != null)
                 {
