@@ -85,6 +85,24 @@ namespace EnglishFootball.Tests
         }
 
         [Fact]
+        public void Team_GameFromItsGamesTabComparesWithThePercentSignOnce()
+        {
+            Launch(Settings("primeiraDivisao", "Arsenal", "arsenal"));
+            Phone.SwitchTab(1);
+            Phone.TapRow("list", 0);
+            Assert.Contains("| 86% |", Shown);
+
+            Phone.SwitchTab(1);
+            Phone.Flip("swtJogosAnteriores");
+            Phone.TapRow(0);
+
+            Assert.Equal("JogoActivity", Top);
+            Assert.Contains("| Arsenal |", Shown);
+            Assert.Contains("| 86% |", Shown);
+            Assert.DoesNotContain("%%", Shown);
+        }
+
+        [Fact]
         public void Matchday_TappedGameOpensMatchScreenForThatGame()
         {
             Launch(Settings("primeiraDivisao", "Arsenal", "arsenal"));

@@ -172,6 +172,7 @@ namespace EnglishFootball.Tests
 
             Assert.NotNull(vm.Detalhes);
             Assert.Equal(("Arsenal", "1º colocado", "Arsenal", "86%"), (vm.Detalhes.N, vm.Detalhes.NC, vm.Detalhes.Escudo, vm.Detalhes.AP));
+            Assert.Equal("86", vm.Classificacao[0].AP);
 
             Assert.Equal("upcoming", vm.TxtRodada);
             Assert.Equal(new[] { "matchday 18", "matchday 19" }, vm.JogosTime.Select(j => j.NR));

@@ -155,7 +155,7 @@ namespace EnglishFootball.Core.ViewModel
 
                 Classificacao = JsonConvert.DeserializeObject<ObservableCollection<Time>>(arrayClassificacao.ToString());
 
-                var timeFiltrado = Classificacao.Where(t => t.N == nomeTime).FirstOrDefault();
+                var timeFiltrado = JsonConvert.DeserializeObject<ObservableCollection<Time>>(arrayClassificacao.ToString()).Where(t => t.N == nomeTime).FirstOrDefault();
 
                 NomeTime = timeFiltrado.N;
                 if (!string.IsNullOrEmpty(timeFiltrado.N))
@@ -168,8 +168,8 @@ namespace EnglishFootball.Core.ViewModel
                 // Holds the accent-stripped team name for the view to use as the crest key.
                 timeFiltrado.Escudo = Util.RemoveAcento(nomeTime);
 
-                // Appends once to a freshly deserialized object, so the suffix never doubles. For
-                // example, "67" becomes "67%".
+                // Appends once to a copy deserialized apart from Classificacao, so the table handed
+                // on keeps the feed's value. For example, "67" becomes "67%".
                 timeFiltrado.AP += "%";
 
 
