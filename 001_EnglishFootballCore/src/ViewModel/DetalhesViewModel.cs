@@ -155,7 +155,7 @@ namespace EnglishFootball.Core.ViewModel
 
                 Classificacao = JsonConvert.DeserializeObject<ObservableCollection<Time>>(arrayClassificacao.ToString());
 
-                var timeFiltrado = JsonConvert.DeserializeObject<ObservableCollection<Time>>(arrayClassificacao.ToString()).Where(t => t.N == nomeTime).FirstOrDefault();
+                var timeFiltrado = arrayClassificacao.Where(t => (string)t["N"] == nomeTime).FirstOrDefault()?.ToObject<Time>();
 
                 NomeTime = timeFiltrado.N;
                 if (!string.IsNullOrEmpty(timeFiltrado.N))
