@@ -184,12 +184,27 @@ namespace EnglishFootball.Tests
 
             Assert.Equal(23, vm.Elenco.Count);
             Assert.Equal("https://fotos-storage.example/json/elenco/fotos/Arsenal/Liam Lumb.png", vm.Elenco[0].Foto);
-            await Until(() => File.Exists(Local("Arsenal.json")));
+            await Until(() => File.Exists(Local("Arsenal.json")) && File.Exists(Local("classificacaoPrimeiraDivisao.json")));
 
             await vm.BuscaJogosAnterioresAsync(false, true, "Arsenal");
             Assert.Equal("previous", vm.TxtRodada);
             Assert.Equal(new[] { 16, 15 }, vm.JogosTime.Select(j => j.IdR));
             Assert.Equal(("Everton", "Arsenal"), (vm.JogosTime[0].T1, vm.JogosTime[0].T2));
+        }
+
+        [Fact]
+        public async Task CorruptCache_TableAndTeamLoadingIndicatorsClear()
+        {
+            WriteLocal("classificacaoPrimeiraDivisao.json", "{");
+            WriteLocal("Arsenal.json", "{");
+
+            var main = new MainViewModel();
+            await main.BuscaClassificacaoAsync("primeiraDivisao", false, true);
+            Assert.False(main.IsWorkingClassificacao);
+
+            var team = new DetalhesViewModel();
+            await team.LoadData("Arsenal");
+            await Until(() => !team.IsWorkingDetalhes && !team.IsWorkingElenco);
         }
 
         /// <summary>The table and matchday 17 as the main screen holds them when a game is tapped.</summary>

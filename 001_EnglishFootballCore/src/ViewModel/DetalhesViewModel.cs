@@ -129,6 +129,15 @@ namespace EnglishFootball.Core.ViewModel
                         Atualizacao = DateTime.Now;
 
                         CarregaDetalhes(arrayClassificacao, Atualizacao, nomeTime);
+
+                        if (campeonato.Equals("primeiraDivisao"))
+                        {
+                            PCLCreateFile("classificacaoPrimeiraDivisao", "time", arrayClassificacao);
+                        }
+                        else
+                        {
+                            PCLCreateFile("classificacaoSegundaDivisao", "time", arrayClassificacao);
+                        }
                     }
                 }
 
@@ -137,6 +146,7 @@ namespace EnglishFootball.Core.ViewModel
             catch (Exception e)
             {
                 Debug.WriteLine(e.StackTrace);
+                IsWorkingDetalhes = false;
             }
         }
 
@@ -375,55 +385,63 @@ namespace EnglishFootball.Core.ViewModel
         // BuscaElencoTimeAsync
         public async Task BuscaElencoTimeAsync(bool updating, bool isOnline, string nomeTime)
         {
-            IsWorkingElenco = true;
-
-            var estatisticasDataService = new EstatisticasDataService();
-
-            DateTime Atualizacao;
-            JArray arrayElenco = null;
-
-            if (!updating)
+            try
             {
-                // The accent-stripped name is used both to look up the cache and, below, to name
-                // the cache file, so both paths must strip accents the same way.
-                nomeTime = Util.RemoveAcento(nomeTime);
+                IsWorkingElenco = true;
 
-                var jogadoresString = await estatisticasDataService.BuscaElencoTimeOfflineAsync(nomeTime);
+                var estatisticasDataService = new EstatisticasDataService();
 
-                if (!string.IsNullOrEmpty(jogadoresString))
+                DateTime Atualizacao;
+                JArray arrayElenco = null;
+
+                if (!updating)
                 {
-                    var responseJogadores = JObject.Parse(jogadoresString);
+                    // The accent-stripped name is used both to look up the cache and, below, to name
+                    // the cache file, so both paths must strip accents the same way.
+                    nomeTime = Util.RemoveAcento(nomeTime);
 
-                    arrayElenco = (JArray)responseJogadores["jogador"];
-                    Atualizacao = (DateTime)responseJogadores["atualizacao"];
+                    var jogadoresString = await estatisticasDataService.BuscaElencoTimeOfflineAsync(nomeTime);
 
-                    // The cached squad is shown first. A successful online fetch replaces it and
-                    // rewrites the cache.
-                    CarregaElenco(arrayElenco, Atualizacao, nomeTime);
+                    if (!string.IsNullOrEmpty(jogadoresString))
+                    {
+                        var responseJogadores = JObject.Parse(jogadoresString);
+
+                        arrayElenco = (JArray)responseJogadores["jogador"];
+                        Atualizacao = (DateTime)responseJogadores["atualizacao"];
+
+                        // The cached squad is shown first. A successful online fetch replaces it and
+                        // rewrites the cache.
+                        CarregaElenco(arrayElenco, Atualizacao, nomeTime);
+                    }
                 }
-            }
 
-            if (isOnline)
+                if (isOnline)
+                {
+                    nomeTime = Util.RemoveAcento(nomeTime);
+
+                    var jogadoresString = await estatisticasDataService.BuscaElencoTimeOnlineAsync(nomeTime);
+
+                    if (!string.IsNullOrEmpty(jogadoresString))
+                    {
+                        var responseJogadores = JObject.Parse(jogadoresString);
+
+                        arrayElenco = (JArray)responseJogadores["jogador"];
+                        Atualizacao = DateTime.Now;
+
+                        CarregaElenco(arrayElenco, Atualizacao, nomeTime);
+                        // The cache file is named after the accent-stripped team name, and the list is
+                        // stored under "jogador", which is the key the offline branch parses.
+                        PCLCreateFile(nomeTime, "jogador", arrayElenco);
+                    }
+                }
+
+                IsWorkingElenco = false;
+            }
+            catch (Exception e)
             {
-                nomeTime = Util.RemoveAcento(nomeTime);
-
-                var jogadoresString = await estatisticasDataService.BuscaElencoTimeOnlineAsync(nomeTime);
-
-                if (!string.IsNullOrEmpty(jogadoresString))
-                {
-                    var responseJogadores = JObject.Parse(jogadoresString);
-
-                    arrayElenco = (JArray)responseJogadores["jogador"];
-                    Atualizacao = DateTime.Now;
-
-                    CarregaElenco(arrayElenco, Atualizacao, nomeTime);
-                    // The cache file is named after the accent-stripped team name, and the list is
-                    // stored under "jogador", which is the key the offline branch parses.
-                    PCLCreateFile(nomeTime, "jogador", arrayElenco);
-                }
+                Debug.WriteLine(e.StackTrace);
+                IsWorkingElenco = false;
             }
-
-            IsWorkingElenco = false;
         }
 
         // CarregaElenco

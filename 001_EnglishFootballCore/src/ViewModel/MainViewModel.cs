@@ -370,8 +370,6 @@ namespace EnglishFootball.Core.ViewModel
                     }
                 }
 
-                // The flag is cleared only on the normal path; the catch above leaves it
-                // unchanged.
                 if (mostraProgressBar)
                 {
                     IsWorkingClassificacao = false;
@@ -379,7 +377,7 @@ namespace EnglishFootball.Core.ViewModel
             }
             catch (Exception e)
             {
-
+                IsWorkingClassificacao = false;
             }
         }
 
