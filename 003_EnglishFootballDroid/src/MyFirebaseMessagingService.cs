@@ -35,14 +35,14 @@ namespace EnglishFootball.Droid
 				}
 				else
 				{
-					// Indexing Data throws on a missing key; the outer catch then drops the whole
-					// message silently.
+					// Indexing Data throws on a missing key, so tpmsg, msg and title (and urlnews
+					// for news) are required; the outer catch then drops the whole message silently.
 					var tipoMessage = message.Data["tpmsg"];
 					var urlNews = tipoMessage.Equals("news") ? message.Data["urlnews"] : null;
 					var messageBody = message.Data["msg"];
 					var titulo = message.Data["title"];
-					var imageURI = message.Data["image"] != null ? message.Data["image"] : string.Empty;
-					var teams = message.Data["teams"] != null ? message.Data["teams"].Split(',') : null;
+					var imageURI = message.Data.ContainsKey("image") ? message.Data["image"] : string.Empty;
+					var teams = message.Data.ContainsKey("teams") ? message.Data["teams"].Split(',') : null;
 					var link = tipoMessage.Equals("externalLink") && message.Data["link"] != null ? message.Data["link"] : null;
 
 					this.SendNotification(titulo, messageBody, tipoMessage, urlNews, teams, link, imageURI);
@@ -162,7 +162,7 @@ namespace EnglishFootball.Droid
 
 				// A fresh request code and notification id keep alerts from replacing each other
 				// and stop UpdateCurrent from overwriting another alert's extras.
-				var RandomId = new Random(DateTime.Now.Millisecond).Next();
+				var RandomId = new Random().Next();
 				intent.AddFlags(ActivityFlags.ClearTop);
 
 				PendingIntent pendingIntent = null;

@@ -2,6 +2,7 @@ using EnglishFootball.Core;
 using EnglishFootball.Droid.Views;
 using Firebase.Analytics;
 using Firebase.Messaging;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PCLStorage;
 using System;
@@ -141,12 +142,12 @@ namespace EnglishFootball.Droid
 
                 string nomeArquivo = "settings.json";
                 string conteudoArquivo = string.Empty;
-                // Values are concatenated without escaping, so a club name containing a single
-                // quote makes the file fail to parse later in GetTagsSetting.
+                // Text values are written as escaped single-quoted strings, so a club name
+                // containing a single quote still parses later in GetTagsSetting.
                 conteudoArquivo += "{'updated':'" + System.DateTime.Now.ToString() + "',";
-                conteudoArquivo += "'campeonato':'" + campeonato + "',";
-                conteudoArquivo += "'timeFavorito':'" + nomeTime + "',";
-                conteudoArquivo += "'escudoTime':'" + escudoTime + "',";
+                conteudoArquivo += "'campeonato':" + JsonConvert.ToString(campeonato, '\'') + ",";
+                conteudoArquivo += "'timeFavorito':" + JsonConvert.ToString(nomeTime, '\'') + ",";
+                conteudoArquivo += "'escudoTime':" + JsonConvert.ToString(escudoTime, '\'') + ",";
                 conteudoArquivo += "'alertaGol':" + alertaGol.ToString().ToLower() + ",";
                 conteudoArquivo += "'alertaGeralMeuTime':" + alertaGeralMeuTime.ToString().ToLower() + ",";
                 conteudoArquivo += "'alertaGeral':" + alertaGeral.ToString().ToLower() + ",";

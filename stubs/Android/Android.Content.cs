@@ -135,5 +135,6 @@ namespace Android.Content.Res
         TypeNormal = 0x01,
         NightNo = 0x10,
         NightYes = 0x20,
+        NightMask = 0x30,
     }
 }

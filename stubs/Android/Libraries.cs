@@ -82,11 +82,11 @@ namespace Firebase.Messaging
 
         internal RemoteMessage(Dictionary<string, string> data, string notificationBody)
         {
-            Data = new JavaMap(data);
+            Data = data;
             _body = notificationBody;
         }
 
-        /// <summary>The data fields; a missing key reads as null, as with the Java map this wraps.</summary>
+        /// <summary>The data fields; reading a missing key throws KeyNotFoundException, as the bound Java map does.</summary>
         public IDictionary<string, string> Data { get; }
 
         public Notification GetNotification() => _body == null ? null : new Notification(_body);
@@ -96,17 +96,6 @@ namespace Firebase.Messaging
             internal Notification(string body) => Body = body;
 
             public string Body { get; }
-        }
-
-        private sealed class JavaMap : Dictionary<string, string>, IDictionary<string, string>
-        {
-            internal JavaMap(Dictionary<string, string> data) : base(data) { }
-
-            string IDictionary<string, string>.this[string key]
-            {
-                get => TryGetValue(key, out var value) ? value : null;
-                set => this[key] = value;
-            }
         }
     }
 }

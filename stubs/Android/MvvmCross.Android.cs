@@ -100,7 +100,7 @@ namespace MvvmCross.Platforms.Android.Views.Base
 
     public class MvxActivityResultParameters
     {
-        private MvxActivityResultParameters() { }
+        public MvxActivityResultParameters(int requestCode, global::Android.App.Result resultCode, Intent data) { }
     }
 }
 

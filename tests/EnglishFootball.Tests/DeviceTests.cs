@@ -111,6 +111,11 @@ namespace EnglishFootball.Tests
             Assert.Equal("JogoActivity", Top);
             Assert.Contains("<liverpool> | Liverpool | 0 | 0 | Everton | <everton> |", Shown);
             Assert.Contains("Stanley Road", Shown);
+
+            // Resumed again, the alert banner still opens its link once a tap.
+            Phone.LeaveAndReturn();
+            Phone.Tap("txt_MensagemAlerta");
+            Assert.Equal(new[] { "https://news.example/premierleague/commentary" }, Phone.OpenedLinks);
         }
 
         [Fact]
@@ -141,16 +146,28 @@ namespace EnglishFootball.Tests
         }
 
         [Fact]
-        public void Settings_WithTeamNone_TeamAlertSwitchGoesBackOff()
+        public void Settings_WithTeamNone_TeamAlertSwitchGoesBackOff_AndGeneralAlertStaysAsSaved()
         {
-            Launch(Team("None", "_blankescudo", false, false));
+            Launch(Team("None", "_blankescudo", false, false).Replace("'alertaGeral':true", "'alertaGeral':false"));
             Phone.ChooseMenu("menu_configuracoes");
             Phone.Flip("swtAlertaGol");
 
             Assert.False(Phone.FindView<Android.Widget.CompoundButton>("swtAlertaGol").Checked);
+            Assert.False(Phone.FindView<Android.Widget.CompoundButton>("swtAlertaGeral").Checked);
             Assert.Contains("Select your favorite team first!", Phone.Toasts);
-            Assert.False((bool)Saved["alertaGol"]);
-            Assert.False((bool)Saved["alertaGeralMeuTime"]);
+            Assert.Equal((false, false, false), ((bool)Saved["alertaGol"], (bool)Saved["alertaGeralMeuTime"], (bool)Saved["alertaGeral"]));
+        }
+
+        [Fact]
+        public void Settings_WithNoSavedFile_GeneralAlertSwitchSavesWithNoTeam()
+        {
+            Launch();
+            Phone.Back();
+            Phone.ChooseMenu("menu_configuracoes");
+            Phone.Flip("swtAlertaGeral");
+
+            Assert.Contains("Updated preferences!", Phone.Toasts);
+            Assert.Equal(("None", "_blankescudo", false, false, false), ((string)Saved["timeFavorito"], (string)Saved["escudoTime"], (bool)Saved["alertaGol"], (bool)Saved["alertaGeralMeuTime"], (bool)Saved["alertaGeral"]));
         }
 
         [Fact]

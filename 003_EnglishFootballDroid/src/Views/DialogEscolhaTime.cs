@@ -75,12 +75,14 @@ namespace EnglishFootball.Droid.Views
                     // only after the file is written, because the tags are read from that file.
                     var retorno = await util.GravaArquivoTimeFavorito(campeonato, time.N, time.Escudo, true, true, true, true);
                     if (retorno)
+                    {
                         RegisterWithFCM();
-
-                    // The toast and Dismiss run even when saving failed.
-                    Toast.MakeText(Android.App.Application.Context, "Updated data!", ToastLength.Short).Show();
-
-                    Dismiss();
+                        Toast.MakeText(Android.App.Application.Context, "Updated data!", ToastLength.Short).Show();
+                        Dismiss();
+                    }
+                    else
+                        // A failed save keeps the dialog open, so the pick can be saved again.
+                        Toast.MakeText(Android.App.Application.Context, "Error updating data! Please try again...", ToastLength.Short).Show();
                 }
                 else
                 {

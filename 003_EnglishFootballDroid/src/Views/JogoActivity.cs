@@ -80,16 +80,19 @@ namespace EnglishFootball.Droid.Views
         {
             GetContext = this;
             var uimodeFlags = GetContext.Resources.Configuration.UiMode;
-            // This compares the whole UiMode value for equality, so it counts as night only when
-            // the mode is exactly NightYes combined with TypeNormal. Any other type bit, such as
-            // car or television, reads as not night.
-            var isNight = (uimodeFlags) == (Android.Content.Res.UiMode.NightYes | Android.Content.Res.UiMode.TypeNormal);
+            // Only the night bits are compared, so any UI mode type (normal, car, television) in
+            // night mode reads as night.
+            var isNight = (uimodeFlags & Android.Content.Res.UiMode.NightMask) == Android.Content.Res.UiMode.NightYes;
 
+            // Either theme is set before base.OnCreate, so it applies to the views inflated by
+            // SetContentView.
             if (!isNight)
             {
-                // In day mode the theme is set before base.OnCreate, so it applies to the views
-                // inflated by SetContentView.
                 GetContext.SetTheme(2131755232);
+            }
+            else
+            {
+                GetContext.SetTheme(2131755230);
             }
 
             CreateWillBeCalled.Raise(this, bundle);
@@ -104,13 +107,6 @@ namespace EnglishFootball.Droid.Views
             CrossCurrentActivity.Current.Activity = this;
 
             SetContentView(Resource.Layout.activity_jogo);
-
-            if (isNight)
-            {
-                // In night mode the theme is set only after SetContentView, so views that are
-                // already inflated keep the manifest theme.
-                GetContext.SetTheme(2131755230);
-            }
 
             this.Window.AddFlags(Android.Views.WindowManagerFlags.KeepScreenOn);
 
@@ -297,6 +293,7 @@ namespace EnglishFootball.Droid.Views
             }
 
             DestroyCalled.Raise(this);
+            GetContext = null;
             base.OnDestroy();
         }
 
@@ -334,6 +331,7 @@ namespace EnglishFootball.Droid.Views
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
+            ActivityResultCalled.Raise(this, new MvxActivityResultParameters(requestCode, resultCode, data));
         }
 
         protected override void OnSaveInstanceState(Bundle outState)
@@ -348,8 +346,8 @@ namespace EnglishFootball.Droid.Views
         }
 
         /// <summary>
-        /// Runs on every resume, so the click handler is attached again each time the message
-        /// shows.
+        /// Runs on every resume; the click handler is removed before it is attached, so repeated
+        /// resumes do not stack it.
         /// </summary>
         async void GetMensagemAlert()
         {
@@ -362,13 +360,14 @@ namespace EnglishFootball.Droid.Views
 
                 if (_JogoViewModel.VisibilityMensagemJogo && !string.IsNullOrEmpty(_JogoViewModel.MensagemJogo) && txtMensagemAlerta != null)
                 {
-                    llMensagemAlerta.Visibility = Android.Views.ViewStates.Visible;
                     // ParseColor throws on a bad color string. The catch then leaves the banner
-                    // partly set up.
+                    // hidden, since it is shown only after the colours are set.
                     llMensagemAlerta.SetBackgroundColor(Android.Graphics.Color.ParseColor(_JogoViewModel.CorBackgroundMensagemJogo));
                     txtMensagemAlerta.SetTextColor(Android.Graphics.Color.ParseColor(_JogoViewModel.CorMensagemJogo));
                     txtMensagemAlerta.Text = _JogoViewModel.MensagemJogo;
+                    llMensagemAlerta.Visibility = Android.Views.ViewStates.Visible;
 
+                    txtMensagemAlerta.Click -= TxtMensagemAlerta_Click;
                     txtMensagemAlerta.Click += TxtMensagemAlerta_Click;
                 }
             }
@@ -419,9 +418,9 @@ namespace EnglishFootball.Droid.Views
                         // keeps only the date.
                         var dataHora = !string.IsNullOrEmpty(jogo.Dt) ? $"on {string.Format("{0:dd/MM (dddd)}", Convert.ToDateTime(jogo.Dt).ToLocalTime())}" : string.Empty;
                         var hora = !string.IsNullOrEmpty(jogo.Dt) && !jogo.Dt.Contains("23:59") ? $" at {string.Format("{0:HH:mm}", Convert.ToDateTime(jogo.Dt).ToLocalTime())}" : string.Empty;
-                        // This is never empty because of the literal prefix, so the "more details"
-                        // branch below cannot be reached.
-                        var local = $", at {_JogoViewModel.Jogo.L}";
+                        // Empty when the match has no location, so with no date either the "more
+                        // details" branch below is taken.
+                        var local = !string.IsNullOrEmpty(_JogoViewModel.Jogo.L) ? $", at {_JogoViewModel.Jogo.L}" : string.Empty;
 
                         if (!string.IsNullOrEmpty(dataHora) || !string.IsNullOrEmpty(local))
                         {

@@ -71,10 +71,14 @@ namespace EnglishFootball.Droid.Views
         protected override void OnCreate(Bundle bundle)
         {
             GetContext = this;
-            var isDarkMode = GetContext.Resources.Configuration.UiMode == (Android.Content.Res.UiMode.NightYes | Android.Content.Res.UiMode.TypeNormal);
+            var isDarkMode = (GetContext.Resources.Configuration.UiMode & Android.Content.Res.UiMode.NightMask) == Android.Content.Res.UiMode.NightYes;
             if (!isDarkMode)
             {
                 GetContext.SetTheme(Resource.Style.AppThemeDarkAction);
+            }
+            else
+            {
+                GetContext.SetTheme(Resource.Style.AppThemeDark);
             }
 
             this.CreateWillBeCalled?.Invoke(this, new MvvmCross.Base.MvxValueEventArgs<Bundle>(bundle));
@@ -85,10 +89,6 @@ namespace EnglishFootball.Droid.Views
             CrossCurrentActivity.Current.Activity = this;
 
             SetContentView(Resource.Layout.activity_main);
-            if (isDarkMode)
-            {
-                GetContext.SetTheme(Resource.Style.AppThemeDark);
-            }
 
             Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
             firebaseAnalytics = FirebaseAnalytics.GetInstance(this);
@@ -296,6 +296,7 @@ namespace EnglishFootball.Droid.Views
                 FinalAd.Show();
 
             this.DestroyCalled?.Invoke(this, EventArgs.Empty);
+            GetContext = null;
             base.OnDestroy();
         }
 
@@ -421,10 +422,10 @@ namespace EnglishFootball.Droid.Views
                 await _MainViewModel.BuscaDadosMensagemAlerta();
                 if (_MainViewModel.VisibilityMensagemHome == true && !string.IsNullOrEmpty(_MainViewModel.MensagemHome) && txtMensagemAlerta != null)
                 {
-                    llMensagemAlerta.Visibility = ViewStates.Visible;
                     llMensagemAlerta.SetBackgroundColor(Color.ParseColor(_MainViewModel.CorBackgroundMensagemHome));
                     txtMensagemAlerta.SetTextColor(Color.ParseColor(_MainViewModel.CorMensagemHome));
                     txtMensagemAlerta.Text = _MainViewModel.MensagemHome;
+                    llMensagemAlerta.Visibility = ViewStates.Visible;
                     txtMensagemAlerta.Click -= TxtMensagemAlerta_Click;
                     txtMensagemAlerta.Click += TxtMensagemAlerta_Click;
                 }

@@ -107,7 +107,8 @@ namespace EnglishFootball.Droid.Views
 
         /// <summary>
         /// Two paths. If a team arrived in the intent, it is shown and saved at once, keeping the
-        /// stored alert values. Otherwise the saved file, if any, is only displayed.
+        /// stored alert values. Otherwise the saved file, or no team when there is none, is only
+        /// displayed.
         /// </summary>
         private async Task Settings()
         {
@@ -185,6 +186,12 @@ namespace EnglishFootball.Droid.Views
                             CarregaSettings(resultArquivo);
                         }
                     }
+                    else
+                    {
+                        // No saved file yet: shown as no team with general alerts on, as the
+                        // first-run dialog's "Not now" saves it, so the switches can save.
+                        CarregaSettings("{'timeFavorito':'None','escudoTime':'_blankescudo','alertaGol':false,'alertaGeralMeuTime':false,'alertaGeral':true}");
+                    }
                 }
             }
             catch (Exception ex)
@@ -208,7 +215,7 @@ namespace EnglishFootball.Droid.Views
                 string escudoTime = parsedJson["escudoTime"].ToString();
                 bool alertaGol = (bool)parsedJson["alertaGol"];
                 bool alertaGeralMeuTime = (bool)parsedJson["alertaGeralMeuTime"];
-                bool alertaGeral = (bool)parsedJson["alertaGeral"];
+                alertaGeral = (bool)parsedJson["alertaGeral"];
 
                 int idImage = (int)typeof(Resource.Drawable).GetField(escudoTime).GetValue(null);
                 ImageView imvEscudo = FindViewById<ImageView>(Resource.Id.imvEscudo);
@@ -327,7 +334,7 @@ namespace EnglishFootball.Droid.Views
                 string campeonato = await _MainViewModel.BuscaCampeonatoSettingAsync();
 
                 // The progress bar appears only after the championship lookup, so that wait shows
-                // no indicator. If an exception occurs, the bar is left visible.
+                // no indicator.
                 ProgressBar pbSettings = FindViewById<ProgressBar>(Resource.Id.pbSettings);
                 pbSettings.Visibility = ViewStates.Visible;
 
@@ -351,6 +358,7 @@ namespace EnglishFootball.Droid.Views
             }
             catch (Exception ex)
             {
+                FindViewById<ProgressBar>(Resource.Id.pbSettings).Visibility = ViewStates.Invisible;
                 Toast.MakeText(Application.Context, "Error updating preferences! Please try again...", ToastLength.Short).Show();
             }
         }

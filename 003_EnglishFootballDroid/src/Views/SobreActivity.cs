@@ -203,9 +203,9 @@ namespace EnglishFootball.Droid.Views
                UtilDroid.SetAnalyticsEvents("Sobre", "Feedback", this, null);
 
                 var intent = new Intent(Intent.ActionSend);
-                // "plain/text" is the MIME type set on the intent, and it limits which apps the
+                // "text/plain" is the MIME type set on the intent, and it limits which apps the
                 // chooser lists.
-                intent.SetType("plain/text");
+                intent.SetType("text/plain");
                 intent.PutExtra(Intent.ExtraEmail, new string[] { "suporte@dalteto.com" });
                 intent.PutExtra(Intent.ExtraSubject, "Feedback - EnglishFootball (Android)");
 

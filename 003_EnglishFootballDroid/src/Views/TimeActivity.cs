@@ -81,15 +81,18 @@ namespace EnglishFootball.Droid.Views
         {
             GetContext = this;
             var systemMode = GetContext.Resources.Configuration;
-            // The UiMode value is compared whole, so dark mode is detected only when the night bit
-            // and the normal type are the only bits set. A combination with any other UI mode type
-            // counts as not dark.
-            var isDarkMode = systemMode.UiMode == (Android.Content.Res.UiMode.NightYes | Android.Content.Res.UiMode.TypeNormal);
+            // Only the night bits of UiMode are compared, so dark mode is detected with any UI
+            // mode type.
+            var isDarkMode = (systemMode.UiMode & Android.Content.Res.UiMode.NightMask) == Android.Content.Res.UiMode.NightYes;
+            // Either theme is applied before base.OnCreate and SetContentView, so it takes effect
+            // for the inflated layout.
             if (!isDarkMode)
             {
-                // This theme is applied before base.OnCreate and SetContentView, so it takes
-                // effect for the inflated layout.
                 GetContext.SetTheme(Resource.Style.AppThemeDarkAction);
+            }
+            else
+            {
+                GetContext.SetTheme(Resource.Style.AppThemeDark);
             }
 
             this.CreateWillBeCalled?.Invoke(this, new MvvmCross.Base.MvxValueEventArgs<Bundle>(bundle));
@@ -100,12 +103,6 @@ namespace EnglishFootball.Droid.Views
             CrossCurrentActivity.Current.Activity = this;
 
             SetContentView(Resource.Layout.SelecaoTimeView);
-            if (isDarkMode)
-            {
-                // This is applied after SetContentView, so views that are already inflated keep
-                // the attributes they were created with.
-                GetContext.SetTheme(Resource.Style.AppThemeDark);
-            }
 
 
             Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
@@ -261,6 +258,7 @@ namespace EnglishFootball.Droid.Views
             }
 
             this.DestroyCalled?.Invoke(this, EventArgs.Empty);
+            GetContext = null;
             base.OnDestroy();
         }
 
@@ -300,6 +298,7 @@ namespace EnglishFootball.Droid.Views
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
+            this.ActivityResultCalled?.Invoke(this, new MvvmCross.Base.MvxValueEventArgs<MvxActivityResultParameters>(new MvxActivityResultParameters(requestCode, resultCode, data)));
         }
 
         protected override void OnSaveInstanceState(Bundle outState)
@@ -445,7 +444,8 @@ namespace EnglishFootball.Droid.Views
         #region "INFO MESSAGE ALERT"
         /// <summary>
         /// Fetches the server alert on each resume. The banner is shown only when it is flagged
-        /// visible and has text. Invalid colour strings throw, and the exception is swallowed.
+        /// visible and has text. Invalid colour strings throw before it is shown, and the
+        /// exception is swallowed.
         /// </summary>
         private async void GetMensagemAlert()
         {
@@ -456,10 +456,10 @@ namespace EnglishFootball.Droid.Views
                 await _DetalhesViewModel.BuscaDadosMensagemAlerta();
                 if (_DetalhesViewModel.VisibilityMensagemTime == true && !string.IsNullOrEmpty(_DetalhesViewModel.MensagemTime) && txtMensagemAlerta != null)
                 {
-                    llMensagemAlerta.Visibility = ViewStates.Visible;
                     llMensagemAlerta.SetBackgroundColor(Color.ParseColor(_DetalhesViewModel.CorBackgroundMensagemTime));
                     txtMensagemAlerta.SetTextColor(Color.ParseColor(_DetalhesViewModel.CorMensagemTime));
                     txtMensagemAlerta.Text = _DetalhesViewModel.MensagemTime;
+                    llMensagemAlerta.Visibility = ViewStates.Visible;
                     // Removing the handler first keeps repeated resumes from stacking click
                     // handlers.
                     txtMensagemAlerta.Click -= TxtMensagemAlerta_Click;

@@ -127,6 +127,17 @@ namespace Android.StandIn
             Guard(top.OnBackPressed);
         });
 
+        /// <summary>The home key, then the app again from recent apps: the shown activity is paused and stopped, then restarted and resumed.</summary>
+        public void LeaveAndReturn() => Command(() =>
+        {
+            var top = Top ?? throw new InvalidOperationException("no app on screen");
+            Guard(() =>
+            {
+                foreach (var state in new[] { ActivityState.Paused, ActivityState.Stopped, ActivityState.Restarted, ActivityState.Started, ActivityState.Resumed })
+                    top.Perform(state);
+            });
+        });
+
         /// <summary>Delivers a data push message to the app's FirebaseMessagingService, on a background thread as Firebase does.</summary>
         public void DeliverPush(IDictionary<string, string> data) =>
             Deliver(new RemoteMessage(new Dictionary<string, string>(data), null), string.Join(", ", data.Select(p => p.Key + "=" + p.Value)));

@@ -229,6 +229,8 @@ namespace Android.StandIn
             var target = intent.Action == Intent.ActionChooser ? intent.Target : intent;
             if (target.Action == Intent.ActionView)
                 Record(OpenedLinks, target.Data.ToString(), "opened link: " + target.Data);
+            else if (target.Action == Intent.ActionSend && target.MimeType is not (null or "text/plain" or "message/rfc822"))
+                Print("chooser: no app can perform this action (type " + target.MimeType + ")");
             else if (target.Action == Intent.ActionSend && target.GetStringArrayExtra(Intent.ExtraEmail) is string[] to)
                 Record(Emails, string.Join(", ", to), $"e-mail: to {string.Join(", ", to)}, subject \"{target.GetStringExtra(Intent.ExtraSubject)}\"");
             else if (target.Action == Intent.ActionSend)

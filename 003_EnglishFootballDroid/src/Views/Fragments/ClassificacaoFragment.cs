@@ -79,8 +79,6 @@ namespace EnglishFootball.Droid.Views.Fragments
                 var online = Util.NetWorkAvailable();
                 await _MainViewModel.BuscaClassificacaoAsync(campeonatoSetting, true, online);
 
-                // When the load throws, this line is skipped, so the spinner keeps running after
-                // the error toast.
                 swipeRefresh.Refreshing = false;
                 if (online)
                     Toast.MakeText(Android.App.Application.Context, "Updated classification!", ToastLength.Short).Show();
@@ -89,6 +87,7 @@ namespace EnglishFootball.Droid.Views.Fragments
             }
             catch (Exception)
             {
+                swipeRefresh.Refreshing = false;
                 Toast.MakeText(Android.App.Application.Context, "Error updating classification...", ToastLength.Short).Show();
             }
         }

@@ -84,6 +84,7 @@ namespace EnglishFootball.Droid.Views.Fragments
             }
             catch (Exception)
             {
+                swipeRefresh.Refreshing = false;
                 Toast.MakeText(Android.App.Application.Context, "Error updating scorers...", ToastLength.Short).Show();
             }
         }

@@ -129,6 +129,7 @@ namespace EnglishFootball.Droid.Views.Fragments
             }
             catch (Exception)
             {
+                swipeRefresh.Refreshing = false;
                 Toast.MakeText(Android.App.Application.Context, "Error updating matches...", ToastLength.Short).Show();
             }
         }

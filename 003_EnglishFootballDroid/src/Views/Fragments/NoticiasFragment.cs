@@ -81,6 +81,7 @@ namespace EnglishFootball.Droid.Views.Fragments
             }
             catch (Exception)
             {
+                swipeRefresh.Refreshing = false;
                 Toast.MakeText(Android.App.Application.Context, "Error updating news...", ToastLength.Short).Show();
             }
         }

@@ -80,6 +80,7 @@ namespace EnglishFootball.Droid.Views.Fragments
             }
             catch (Exception)
             {
+                swipeRefresh.Refreshing = false;
                 Toast.MakeText(Android.App.Application.Context, "Error updating details...", ToastLength.Short).Show();
             }
         }
