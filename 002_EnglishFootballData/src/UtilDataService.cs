@@ -2,6 +2,7 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using PCLStorage;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace EnglishFootball.Data
@@ -88,11 +89,11 @@ namespace EnglishFootball.Data
                         var setting = JObject.Parse(conteudo);
 
 						// JSON is built by hand with single quotes, which JObject.Parse accepts.
-						// Values are not escaped, so a quote inside a value breaks the next parse.
+						// Text values are escaped, so a quote inside a value still parses next time.
 						content = content + "{'updated':'" + DateTime.Now.ToString() + "',";
-						content = content + "'campeonato':'" + campeonato + "',";
-						content = content + "'timeFavorito':'" + setting["timeFavorito"].ToString()  + "',";
-						content = content + "'escudoTime':'" + setting["escudoTime"].ToString()  + "',";
+						content = content + "'campeonato':" + JsonConvert.ToString(campeonato, '\'') + ",";
+						content = content + "'timeFavorito':" + JsonConvert.ToString(setting["timeFavorito"].ToString(), '\'')  + ",";
+						content = content + "'escudoTime':" + JsonConvert.ToString(setting["escudoTime"].ToString(), '\'')  + ",";
 						// Booleans are lowercased because JToken prints True/False, and true/false
 						// are the JSON literals.
 						content = content + "'alertaGol':" + setting["alertaGol"].ToString().ToLower()  + ",";
