@@ -81,8 +81,10 @@ namespace EnglishFootball.Droid.Views
                         Dismiss();
                     }
                     else
+                    {
                         // A failed save keeps the dialog open, so the pick can be saved again.
                         Toast.MakeText(Android.App.Application.Context, "Error updating data! Please try again...", ToastLength.Short).Show();
+                    }
                 }
                 else
                 {
