@@ -360,8 +360,8 @@ namespace EnglishFootball.Droid.Views
 
                 if (_JogoViewModel.VisibilityMensagemJogo && !string.IsNullOrEmpty(_JogoViewModel.MensagemJogo) && txtMensagemAlerta != null)
                 {
-                    // ParseColor throws on a bad color string. The catch then leaves the banner
-                    // hidden, since it is shown only after the colours are set.
+                    // ParseColor throws on a bad color string. The catch then skips the line
+                    // below that shows the banner.
                     llMensagemAlerta.SetBackgroundColor(Android.Graphics.Color.ParseColor(_JogoViewModel.CorBackgroundMensagemJogo));
                     txtMensagemAlerta.SetTextColor(Android.Graphics.Color.ParseColor(_JogoViewModel.CorMensagemJogo));
                     txtMensagemAlerta.Text = _JogoViewModel.MensagemJogo;
