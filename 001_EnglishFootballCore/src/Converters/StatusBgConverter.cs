@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using MvvmCross;
 using MvvmCross.Converters;
+using EnglishFootball.Core.Model.Enumerators;
 
 namespace EnglishFootball.Core.Converters
 {
@@ -12,11 +13,11 @@ namespace EnglishFootball.Core.Converters
         {
             // Uses the same code groups as StatusDescColorConverter, so the background and text
             // colour stay in step.
-            if (value == 1 || value == 2)
+            if (value == (int)StatusJogo.FirstHalf || value == (int)StatusJogo.SecondHalf)
             {
                 return "res:bg_green_radius_10dp";
             }
-            else if (value == 3)
+            else if (value == (int)StatusJogo.Break)
             {
                 return "res:bg_blue_radius_10dp";
             }

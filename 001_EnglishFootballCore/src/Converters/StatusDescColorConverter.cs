@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Globalization;
 using MvvmCross;
 using MvvmCross.Converters;
+using EnglishFootball.Core.Model.Enumerators;
 using MvvmCross.Plugin.Color;
 
 namespace EnglishFootball.Core.Converters
@@ -14,11 +15,11 @@ namespace EnglishFootball.Core.Converters
         {
             // Both halves in play share one colour, the break gets blue, and finished or unknown
             // codes get black.
-            if (value == 1 || value == 2)
+            if (value == (int)StatusJogo.FirstHalf || value == (int)StatusJogo.SecondHalf)
             {
                 return Color.ForestGreen;
             }
-            else if (value == 3)
+            else if (value == (int)StatusJogo.Break)
             {
                 return Color.Blue;
             }

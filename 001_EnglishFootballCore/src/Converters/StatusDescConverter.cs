@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using MvvmCross;
 using MvvmCross.Converters;
+using EnglishFootball.Core.Model.Enumerators;
 
 namespace EnglishFootball.Core.Converters
 {
@@ -13,19 +14,19 @@ namespace EnglishFootball.Core.Converters
         /// </summary>
         protected override object Convert(int value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == 1)
+            if (value == (int)StatusJogo.FirstHalf)
             {                
                 return "1st time";
             }
-            else if(value == 2)
+            else if(value == (int)StatusJogo.SecondHalf)
             {                
                 return "2nd half";
             }
-            else if(value == 3)
+            else if(value == (int)StatusJogo.Break)
             {                
                 return "match break";
             }
-            else if(value == 4)
+            else if(value == (int)StatusJogo.Finalized)
             {                
                 return "match finished";
             }

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using MvvmCross;
 using MvvmCross.Converters;
+using EnglishFootball.Core.Model.Enumerators;
 
 namespace EnglishFootball.Core.Converters
 {
@@ -12,7 +13,7 @@ namespace EnglishFootball.Core.Converters
         {
             // Only 0 hides the status; any other code, including negative or unknown values, shows
             // it.
-            if (value == 0)
+            if (value == (int)StatusJogo.NotStarted)
             {
                 return "gone";
             }
