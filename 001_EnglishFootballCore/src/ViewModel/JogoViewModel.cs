@@ -82,7 +82,6 @@ namespace EnglishFootball.Core.ViewModel
         public async Task LoadData(ObservableCollection<Time> classificacao, Jogo jogo)
         {
             Boolean isOnline = Util.NetWorkAvailable();
-            var tabelaCampeonato = _MainViewModel.Classificacao;
             string campeonato = await _MainViewModel.BuscaCampeonatoSettingAsync();
             DetalhesJogoAsync(isOnline, jogo);
             ComparacaoTimesAsync(false, isOnline, classificacao, jogo);

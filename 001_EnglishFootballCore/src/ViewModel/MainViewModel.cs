@@ -415,9 +415,7 @@ namespace EnglishFootball.Core.ViewModel
 
                 JogosDataService jogosDataService = new JogosDataService();
 
-                var stringResult = "";
-
-                stringResult = await jogosDataService.BuscaConfigOfflineAsync(campeonato);
+                var stringResult = await jogosDataService.BuscaConfigOfflineAsync(campeonato);
 
                 if (!string.IsNullOrEmpty(stringResult))
                 {
