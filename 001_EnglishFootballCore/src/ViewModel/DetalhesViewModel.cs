@@ -473,13 +473,13 @@ namespace EnglishFootball.Core.ViewModel
         {
             try
             {
-                var jsonArray = new JObject();
+                var jObject = new JObject();
                 // This save time becomes the dd/MM HH:mm shown later, when the cached copy is read
                 // back.
-                jsonArray.Add("atualizacao", DateTime.Now);
-                jsonArray.Add(arrayName, arrayContent);
+                jObject.Add("atualizacao", DateTime.Now);
+                jObject.Add(arrayName, arrayContent);
 
-                await FileSystem.Current.LocalStorage.CreateFileAsync(fileName + ".json", CreationCollisionOption.ReplaceExisting).Result.WriteAllTextAsync(jsonArray.ToString());
+                await FileSystem.Current.LocalStorage.CreateFileAsync(fileName + ".json", CreationCollisionOption.ReplaceExisting).Result.WriteAllTextAsync(jObject.ToString());
             }
             catch (Exception e)
             {
