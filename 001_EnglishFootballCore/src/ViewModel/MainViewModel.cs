@@ -318,7 +318,7 @@ namespace EnglishFootball.Core.ViewModel
                     IsWorkingClassificacao = true;
                 }
 
-                ClassificacaoDataService ClassificacaoDataService = new ClassificacaoDataService();
+                ClassificacaoDataService classificacaoDataService = new ClassificacaoDataService();
 
                 DateTime firstDateTime;
                 string stringResult = string.Empty;
@@ -326,7 +326,7 @@ namespace EnglishFootball.Core.ViewModel
 
                 if( !updating )
                 {
-                    stringResult = await ClassificacaoDataService.BuscaClassificacaoOfflineAsync(campeonato);
+                    stringResult = await classificacaoDataService.BuscaClassificacaoOfflineAsync(campeonato);
 
                     if (!string.IsNullOrEmpty(stringResult))
                     {
@@ -345,7 +345,7 @@ namespace EnglishFootball.Core.ViewModel
 
                 if (isOnline)
                 {
-                    stringResult = await ClassificacaoDataService.BuscaClassificacaoOnlineAsync(campeonato);
+                    stringResult = await classificacaoDataService.BuscaClassificacaoOnlineAsync(campeonato);
 
                     if (!string.IsNullOrEmpty(stringResult))
                     {
@@ -533,21 +533,21 @@ namespace EnglishFootball.Core.ViewModel
                     IsWorkingJogos = true;
                 }
 
-                JogosDataService JogosDataService = new JogosDataService();
+                JogosDataService jogosDataService = new JogosDataService();
 
                 DateTime firstDateTime;
                 JArray arrayJogos = null;
 
                 if (isOnline)
                 {
-                    var jObject = JObject.Parse(await JogosDataService.BuscaJogosOnlineAsync(campeonato, rodada));
+                    var jObject = JObject.Parse(await jogosDataService.BuscaJogosOnlineAsync(campeonato, rodada));
                     arrayJogos = (JArray)jObject["jogos"];
                     firstDateTime = DateTime.Now;
                 }
                 else
                 {
 
-                    var jObject = JObject.Parse(await JogosDataService.BuscaJogosOfflineAsync(campeonato, rodada));
+                    var jObject = JObject.Parse(await jogosDataService.BuscaJogosOfflineAsync(campeonato, rodada));
                     arrayJogos = (JArray)jObject["jogos"];
                     firstDateTime = (DateTime)jObject["atualizacao"];
                 }
@@ -666,7 +666,7 @@ namespace EnglishFootball.Core.ViewModel
                     IsWorkingEstatisticas = true;
                 }
 
-                EstatisticasDataService EstatisticasDataService = new EstatisticasDataService();
+                EstatisticasDataService estatisticasDataService = new EstatisticasDataService();
 
                 DateTime firstDateTime;
                 string stringResult = "";
@@ -674,7 +674,7 @@ namespace EnglishFootball.Core.ViewModel
 
                 if (!updating)
                 {
-                    stringResult = await EstatisticasDataService.BuscaArtilheirosOfflineAsync(campeonato);
+                    stringResult = await estatisticasDataService.BuscaArtilheirosOfflineAsync(campeonato);
 
                     if (!string.IsNullOrEmpty(stringResult))
                     {
@@ -687,7 +687,7 @@ namespace EnglishFootball.Core.ViewModel
 
                 if (isOnline)
                 {
-                    stringResult = await EstatisticasDataService.BuscaArtilheirosOnlineAsync(campeonato);
+                    stringResult = await estatisticasDataService.BuscaArtilheirosOnlineAsync(campeonato);
 
                     if (!string.IsNullOrEmpty(stringResult))
                     {
@@ -825,7 +825,7 @@ namespace EnglishFootball.Core.ViewModel
                     IsWorkingNoticias = true;
                 }
 
-                NoticiasDataService NoticiasDataService = new NoticiasDataService();
+                NoticiasDataService noticiasDataService = new NoticiasDataService();
 
                 DateTime firstDateTime;
                 string stringResult = "";
@@ -833,7 +833,7 @@ namespace EnglishFootball.Core.ViewModel
 
                 if (!updating)
                 {
-                    stringResult = await NoticiasDataService.BuscaNoticiaOfflineAsync(campeonato);
+                    stringResult = await noticiasDataService.BuscaNoticiaOfflineAsync(campeonato);
 
                     if (!string.IsNullOrEmpty(stringResult))
                     {
@@ -846,7 +846,7 @@ namespace EnglishFootball.Core.ViewModel
 
                 if (isOnline)
                 {
-                    stringResult = await NoticiasDataService.BuscaNoticiasOnlineAsync(campeonato);
+                    stringResult = await noticiasDataService.BuscaNoticiasOnlineAsync(campeonato);
 
                     if (!string.IsNullOrEmpty(stringResult))
                     {
