@@ -27,8 +27,7 @@ namespace EnglishFootball.Data
 
                 if (response.IsSuccessStatusCode)
                 {
-                    string jogo = await response.Content.ReadAsStringAsync();
-                    return jogo;
+                    return await response.Content.ReadAsStringAsync();
                 }
                 return null;
             }
@@ -55,8 +54,7 @@ namespace EnglishFootball.Data
 
                 if (response.IsSuccessStatusCode)
                 {
-                    string jogo = await response.Content.ReadAsStringAsync();
-                    return jogo;
+                    return await response.Content.ReadAsStringAsync();
                 }
                 return null;
             }
