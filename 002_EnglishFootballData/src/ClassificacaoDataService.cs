@@ -24,17 +24,17 @@ namespace EnglishFootball.Data
 			{
                 // Both existence checks run whatever the league, so each call makes two storage
                 // lookups.
-                var fileExistclassificacaoPrimeiraDivisao = await _rootFolder.CheckExistsAsync("classificacaoPrimeiraDivisao.json");
-                var fileExistclassificacaoSegundaDivisao = await _rootFolder.CheckExistsAsync("classificacaoSegundaDivisao.json");
+                var fileExistClassificacaoPrimeiraDivisao = await _rootFolder.CheckExistsAsync("classificacaoPrimeiraDivisao.json");
+                var fileExistClassificacaoSegundaDivisao = await _rootFolder.CheckExistsAsync("classificacaoSegundaDivisao.json");
 
 
-                if (fileExistclassificacaoPrimeiraDivisao == ExistenceCheckResult.FileExists && campeonato.Equals("primeiraDivisao"))
+                if (fileExistClassificacaoPrimeiraDivisao == ExistenceCheckResult.FileExists && campeonato.Equals("primeiraDivisao"))
                 {
                     // GetFileAsync is blocked on with .Result; a failure there surfaces as an
                     // AggregateException, which the catch below turns into null.
                     return await FileExtensions.ReadAllTextAsync(_rootFolder.GetFileAsync("classificacaoPrimeiraDivisao.json").Result);
                 }
-                else  if (fileExistclassificacaoSegundaDivisao == ExistenceCheckResult.FileExists && campeonato.Equals("segundaDivisao"))
+                else  if (fileExistClassificacaoSegundaDivisao == ExistenceCheckResult.FileExists && campeonato.Equals("segundaDivisao"))
                 {
                     return await FileExtensions.ReadAllTextAsync(_rootFolder.GetFileAsync("classificacaoSegundaDivisao.json").Result);
                 }

@@ -132,15 +132,15 @@ namespace EnglishFootball.Data
 		{
 			try
 			{
-                var fileRodadasProximasPrimeiraDivisao = await _rootFolder.CheckExistsAsync("rodadasProximasPrimeiraDivisao.json");
-                var fileRodadasProximasSegundaDivisao = await _rootFolder.CheckExistsAsync("rodadasProximasSegundaDivisao.json");
+                var fileExistRodadasProximasPrimeiraDivisao = await _rootFolder.CheckExistsAsync("rodadasProximasPrimeiraDivisao.json");
+                var fileExistRodadasProximasSegundaDivisao = await _rootFolder.CheckExistsAsync("rodadasProximasSegundaDivisao.json");
 
 
-                if (fileRodadasProximasPrimeiraDivisao == ExistenceCheckResult.FileExists && campeonato.Equals("primeiraDivisao"))
+                if (fileExistRodadasProximasPrimeiraDivisao == ExistenceCheckResult.FileExists && campeonato.Equals("primeiraDivisao"))
                 {
                     return _rootFolder.GetFileAsync("rodadasProximasPrimeiraDivisao.json").Result.ReadAllTextAsync().Result;
                 }
-                else if(fileRodadasProximasSegundaDivisao == ExistenceCheckResult.FileExists && campeonato.Equals("segundaDivisao"))
+                else if(fileExistRodadasProximasSegundaDivisao == ExistenceCheckResult.FileExists && campeonato.Equals("segundaDivisao"))
                 {
                     return _rootFolder.GetFileAsync("rodadasProximasSegundaDivisao.json").Result.ReadAllTextAsync().Result;
                 }

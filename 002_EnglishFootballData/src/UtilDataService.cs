@@ -43,11 +43,11 @@ namespace EnglishFootball.Data
 		{
 			try
 			{
-                IFolder _rootFolder = FileSystem.Current.LocalStorage;
+                IFolder rootFolder = FileSystem.Current.LocalStorage;
 
-				if( await _rootFolder.CheckExistsAsync($"settings.json") == ExistenceCheckResult.FileExists)
+				if( await rootFolder.CheckExistsAsync($"settings.json") == ExistenceCheckResult.FileExists)
 				{   
-					var content = FileExtensions.ReadAllTextAsync( await _rootFolder.GetFileAsync($"settings.json")).Result;
+					var content = FileExtensions.ReadAllTextAsync( await rootFolder.GetFileAsync($"settings.json")).Result;
 					if(!string.IsNullOrEmpty(content))
 					{
 						string campeonato = JObject.Parse(content)["campeonato"].ToString();
@@ -77,13 +77,13 @@ namespace EnglishFootball.Data
 		{
 			try
 			{
-                IFolder _rootFolder = FileSystem.Current.LocalStorage;
+                IFolder rootFolder = FileSystem.Current.LocalStorage;
 				var fileName  = "settings.json";
                 var content = string.Empty;
 
-				if( await _rootFolder.CheckExistsAsync($"settings.json") == ExistenceCheckResult.FileExists)
+				if( await rootFolder.CheckExistsAsync($"settings.json") == ExistenceCheckResult.FileExists)
 				{   
-					var conteudo = FileExtensions.ReadAllTextAsync( await _rootFolder.GetFileAsync($"settings.json")).Result;
+					var conteudo = FileExtensions.ReadAllTextAsync( await rootFolder.GetFileAsync($"settings.json")).Result;
 					if(!string.IsNullOrEmpty(conteudo))
 					{
                         var setting = JObject.Parse(conteudo);
@@ -119,7 +119,7 @@ namespace EnglishFootball.Data
 
 					// ReplaceExisting overwrites the file. Only keys listed above survive; any
 					// other key in the old file is dropped.
-					await FileExtensions.WriteAllTextAsync(_rootFolder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting).Result, content);
+					await FileExtensions.WriteAllTextAsync(rootFolder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting).Result, content);
 					return true;
 				}
                 else
