@@ -19,6 +19,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Google.Android.Material.Tabs;
 using EnglishFootball.Core.Model;
+using EnglishFootball.Core.Model.Enumerators;
 using EnglishFootball.Core.ViewModel;
 using EnglishFootball.Droid.Ad;
 using EnglishFootball.Droid.Adapters;
@@ -49,7 +50,7 @@ namespace EnglishFootball.Droid.Views
 
         protected Android.Gms.Ads.InterstitialAd mInterstitialAd;
 
-        public new JogoViewModel _JogoViewModel
+        public JogoViewModel _JogoViewModel
         {
             get => (JogoViewModel)ViewModel;
             set => ViewModel = value;
@@ -88,11 +89,11 @@ namespace EnglishFootball.Droid.Views
             // SetContentView.
             if (!isNight)
             {
-                GetContext.SetTheme(2131755232);
+                GetContext.SetTheme(Resource.Style.AppThemeDarkAction);
             }
             else
             {
-                GetContext.SetTheme(2131755230);
+                GetContext.SetTheme(Resource.Style.AppThemeDark);
             }
 
             CreateWillBeCalled.Raise(this, bundle);
@@ -353,8 +354,8 @@ namespace EnglishFootball.Droid.Views
         {
             try
             {
-                var txtMensagemAlerta = ((Activity)this).FindViewById<TextView>(Resource.Id.txt_MensagemAlerta);
-                var llMensagemAlerta = ((Activity)this).FindViewById<LinearLayout>(Resource.Id.ll_MensagemAlerta);
+                var txtMensagemAlerta = FindViewById<TextView>(Resource.Id.txt_MensagemAlerta);
+                var llMensagemAlerta = FindViewById<LinearLayout>(Resource.Id.ll_MensagemAlerta);
 
                 await _JogoViewModel.BuscaDadosMensagemAlerta();
 
@@ -411,7 +412,7 @@ namespace EnglishFootball.Droid.Views
                     var extratime = !string.IsNullOrEmpty(_JogoViewModel.Jogo.A) ? "(+)" : string.Empty;
                     var tags = $"#{Core.Util.BuscaHashtagTime(timeCasa)}x{Core.Util.BuscaHashtagTime(timeFora)}";
 
-                    if (_JogoViewModel.Jogo.S == null || _JogoViewModel.Jogo.S == 0)
+                    if (_JogoViewModel.Jogo.S == null || _JogoViewModel.Jogo.S == (int)StatusJogo.NotStarted)
                     {
                         // These fields read the activity's own match, while the others read the
                         // ViewModel's match. A kickoff time containing "23:59" drops the hour and
@@ -432,19 +433,19 @@ namespace EnglishFootball.Droid.Views
 
                         }
                     }
-                    else if (_JogoViewModel.Jogo.S == 1)
+                    else if (_JogoViewModel.Jogo.S == (int)StatusJogo.FirstHalf)
                     {
                         message = $"Match in progress! {timeCasa} {golCasa} x {golFora} {timeFora}! 1st time | {minuto}' {extratime} (Through https://apps.example/android) #EnglishFootball {tags}";
                     }
-                    else if (_JogoViewModel.Jogo.S == 2)
+                    else if (_JogoViewModel.Jogo.S == (int)StatusJogo.SecondHalf)
                     {
                         message = $"Match in progress! {timeCasa} {golCasa} x {golFora} {timeFora}! 2nd half | {minuto}' {extratime} (Through https://apps.example/android) #EnglishFootball {tags}";
                     }
-                    else if (_JogoViewModel.Jogo.S == 3)
+                    else if (_JogoViewModel.Jogo.S == (int)StatusJogo.Break)
                     {
                         message = $"Match break! {timeCasa} {golCasa} x {golFora} {timeFora}! (Through https://apps.example/android) #EnglishFootball {tags}";
                     }
-                    else if (_JogoViewModel.Jogo.S == 4)
+                    else if (_JogoViewModel.Jogo.S == (int)StatusJogo.Finalized)
                     {
                         message = $"Match finalized! {timeCasa} {golCasa} x {golFora} {timeFora}! (Through https://apps.example/android) #EnglishFootball {tags}";
                     }
