@@ -242,8 +242,7 @@ namespace EnglishFootball.Droid.Views
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            // 16908332 is the value of Android.Resource.Id.Home, the toolbar Up button.
-            if (item.ItemId == 16908332)
+            if (item.ItemId == Android.Resource.Id.Home)
             {
                 Finish();
             }
@@ -379,8 +378,8 @@ namespace EnglishFootball.Droid.Views
         {
             try
             {
-                var ListaTimesActivity = new Intent(this, typeof(ListaTimesActivity));
-                StartActivity(ListaTimesActivity);
+                var intent = new Intent(this, typeof(ListaTimesActivity));
+                StartActivity(intent);
                 // Closes this screen so the team list does not return here with Back; the chosen
                 // team is expected to come back through a new "TimeItem" launch.
                 Finish();

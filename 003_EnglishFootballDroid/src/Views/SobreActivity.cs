@@ -55,7 +55,7 @@ namespace EnglishFootball.Droid.Views
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            if (item.ItemId == 16908332) // Botão voltar.
+            if (item.ItemId == Android.Resource.Id.Home) // Botão voltar.
             {
                 Finish();
             }
@@ -104,8 +104,8 @@ namespace EnglishFootball.Droid.Views
         {
             try
             {
-                var PoliticaPrivacidadeActivity = new Intent(this, typeof(PoliticaPrivacidadeActivity));
-                StartActivity(PoliticaPrivacidadeActivity);
+                var intent = new Intent(this, typeof(PoliticaPrivacidadeActivity));
+                StartActivity(intent);
             }
             catch (Exception ex)
             {
