@@ -19,7 +19,6 @@ namespace EnglishFootball.Droid
 		// token.
 		public override void OnTokenRefresh()
 		{
-			string refreshedToken = FirebaseInstanceId.Instance.Token;
 			RegisterPushNotification(ApplicationContext);
 
 		}
@@ -31,20 +30,18 @@ namespace EnglishFootball.Droid
 			if (!string.IsNullOrEmpty(refreshedToken))
 			{
 				hub = new NotificationHub(Core.MyConstants.NotificationHubName, Core.MyConstants.ListenConnectionString, context);
-				UnRegister(refreshedToken);
+				RegisterTags(refreshedToken);
             }
 		}
 
 
 		// async void: errors cannot reach the caller, so everything is caught inside.
-		private async void UnRegister(string token)
+		private async void RegisterTags(string token)
 		{
 			try
 			{
-				var tags = new List<string>();
 				UtilDroid u = new UtilDroid();
-				var tagsSetting = await u.GetTagsSetting();
-				tags = tagsSetting;
+				var tags = await u.GetTagsSetting();
 
 				// A null tag list skips registration entirely, so the device keeps its previous
 				// tags.
@@ -54,8 +51,8 @@ namespace EnglishFootball.Droid
 					{
 						// Adds a month tag such as "_202405" plus "geral", so every device also
 						// receives month-wide and general sends.
-						var _tag = string.Format("{0:yyyyMM}", System.DateTime.Now);
-						tags.Add("_" + _tag);
+						var yearMonth = string.Format("{0:yyyyMM}", System.DateTime.Now);
+						tags.Add("_" + yearMonth);
 						tags.Add("geral");
 						// Register does network I/O, so it runs off the calling thread.
 						hub.Register(token, tags.ToArray());

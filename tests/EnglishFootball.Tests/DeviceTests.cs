@@ -213,7 +213,7 @@ namespace EnglishFootball.Tests
             var registration = Assert.Single(Phone.HubRegistrations);
             Assert.Equal(MyConstants.NotificationHubName, registration.Hub);
             Assert.False(string.IsNullOrEmpty(registration.Token));
-            // "1": the manifest's versionCode, added whole as it has one digit; UnRegister adds the month and "geral" again.
+            // "1": the manifest's versionCode, added whole as it has one digit; RegisterTags adds the month and "geral" again.
             Assert.Equal(new[] { Month, "1", "primeiraDivisao", "_arsenal", "gol_arsenal", "geral_arsenal", "geral", Month, "geral" }, registration.Tags);
         }
 
