@@ -168,7 +168,7 @@ namespace EnglishFootball.Droid
 				PendingIntent pendingIntent = null;
 
 				// Immutable is available from API 23 and required when targeting API 31 or later.
-				if ((int)Build.VERSION.SdkInt >= 23)
+				if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
 				{
 					pendingIntent = PendingIntent.GetActivity(this, RandomId, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 				}
@@ -183,14 +183,14 @@ namespace EnglishFootball.Droid
 
 				// From API 26 importance comes from the channel; older versions set priority and
 				// sound on the builder.
-				if ((int)Build.VERSION.SdkInt >= 26)
+				if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
 				{
 					builder = new NotificationCompat.Builder(this, channelId);
 				}
 				else
 				{
 					builder = new NotificationCompat.Builder(this);
-					builder.SetPriority((int)NotificationCompat.PriorityMax);
+					builder.SetPriority(NotificationCompat.PriorityMax);
 					builder.SetDefaults((int)NotificationDefaults.Sound);
 				}
 
@@ -233,7 +233,7 @@ namespace EnglishFootball.Droid
 				var notificationManager = NotificationManager.FromContext(this);
 				// Creating an existing channel is a no-op, so this is safe to repeat on every
 				// message.
-				if ((int)Build.VERSION.SdkInt >= 26)
+				if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
 				{
 					NotificationChannel channel = new NotificationChannel(channelId, channelName, NotificationImportance.High);
 					notificationManager.CreateNotificationChannel(channel);

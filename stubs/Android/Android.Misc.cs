@@ -43,6 +43,8 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        M = 23,
+        O = 26,
         Tiramisu = 33,
     }
 }
