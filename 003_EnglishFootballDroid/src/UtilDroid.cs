@@ -71,13 +71,13 @@ namespace EnglishFootball.Droid
             {
                 List<string> lstTags = new List<string>();
 
-                IFolder _rootFolder = PCLStorage.FileSystem.Current.LocalStorage;
+                IFolder rootFolder = PCLStorage.FileSystem.Current.LocalStorage;
 
-                ExistenceCheckResult result = await _rootFolder.CheckExistsAsync("settings.json");
+                ExistenceCheckResult result = await rootFolder.CheckExistsAsync("settings.json");
                 if (result != ExistenceCheckResult.FileExists)
                     return null;
 
-                IFile file = await _rootFolder.GetFileAsync("settings.json");
+                IFile file = await rootFolder.GetFileAsync("settings.json");
                 var readText = file.ReadAllTextAsync().Result;
                 if (!string.IsNullOrEmpty(readText))
                 {

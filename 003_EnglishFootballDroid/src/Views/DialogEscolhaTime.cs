@@ -91,14 +91,14 @@ namespace EnglishFootball.Droid.Views
                     Android.App.AlertDialog.Builder dialog = new AlertDialog.Builder(Activity);
                     dialog.SetTitle("Oops!");
                     dialog.SetMessage("Looks like you didn't pick your favorite team. Please check. :)");
-                    dialog.SetNeutralButton("OK", HandllerNotingButton);
+                    dialog.SetNeutralButton("OK", HandlerNothingButton);
                     dialog.Create().Show();
                 }
             }
             catch (Exception ex) { }
         }
 
-        private void HandllerNotingButton(object sender, DialogClickEventArgs e) { }
+        private void HandlerNothingButton(object sender, DialogClickEventArgs e) { }
 
         private void RegisterWithFCM()
         {
@@ -112,9 +112,9 @@ namespace EnglishFootball.Droid.Views
             try
             {
                 listTimes = ListaTimes.TimesParticipantes();
-                ListView listViewGames = view.FindViewById<ListView>(Resource.Id.listView);
-                listViewGames.ItemClick += OnListItemClick;
-                listViewGames.Adapter = new CustomListAdapter(Activity, listTimes);
+                ListView listViewTimes = view.FindViewById<ListView>(Resource.Id.listView);
+                listViewTimes.ItemClick += OnListItemClick;
+                listViewTimes.Adapter = new CustomListAdapter(Activity, listTimes);
             }
             catch (Exception ex) { }
         }

@@ -101,9 +101,9 @@ namespace EnglishFootball.Droid.Views.Fragments
             {
                 // The tapped position indexes the bound Classificacao list, which assumes the list
                 // rows and the collection are in the same order.
-                var temaSelecionado = _MainViewModel.Classificacao[e.Position];
+                var timeSelecionado = _MainViewModel.Classificacao[e.Position];
                 var intent = new Android.Content.Intent(this.Context, typeof(TimeActivity));
-                intent.PutExtra("TimeItem", temaSelecionado.N);
+                intent.PutExtra("TimeItem", timeSelecionado.N);
                 // "false" makes back in TimeActivity return normally instead of restarting
                 // MainView.
                 intent.PutExtra("Pn", "false");
