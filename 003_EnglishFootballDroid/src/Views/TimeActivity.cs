@@ -73,7 +73,7 @@ namespace EnglishFootball.Droid.Views
         public event EventHandler<MvxValueEventArgs<MvxActivityResultParameters>> ActivityResultCalled;
 
         /// <summary>
-        /// Sets the theme before and after the base call, raises the MvvmCross lifecycle events
+        /// Sets the theme before the base call, raises the MvvmCross lifecycle events
         /// around it, then builds three tabs that all share one DetalhesViewModel for the team
         /// named in the "TimeItem" extra.
         /// </summary>
